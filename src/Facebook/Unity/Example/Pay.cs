@@ -1,0 +1,36 @@
+using UnityEngine;
+
+namespace Facebook.Unity.Example
+{
+    internal class Pay : MenuBase
+    {
+        private string payProduct = string.Empty;
+
+        protected override void GetGui()
+        {
+            this.LabelAndTextField("Product: ", ref this.payProduct);
+
+            if (this.Button("Call Pay"))
+            {
+                this.CallFBPay();
+             }
+             GUILayout.Space(10);
+        }
+
+         private void CallFBPay()
+         {
+             // Requests a purchase of quantity 1 for the typed product; the other optional
+             // arguments stay unset, and HandleResult receives the outcome.
+             FB.Canvas.Pay(
+               this.payProduct,
+               "purchaseitem",
+               1,
+                 null,
+                 null,
+                 null,
+                 null,
+                 null,
+                 this.HandleResult);
+         }
+    }
+}

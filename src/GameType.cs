@@ -1,0 +1,6 @@
+public enum GameType
+{
+    Normal = 0,
+    Fit = 1,
+    Tap = 2,
+}
