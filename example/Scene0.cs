@@ -81,6 +81,7 @@ internal static class Scene0
         With<CapsuleCollider2D>(arrowPrefab, new Sprite("green arrow", new Vector2(0.25f, 2))).size = new Vector2(0.25f, 2);
         arrowPrefab.AddComponent<Rigidbody2D>();
         Arrow arrow = arrowPrefab.AddComponent<Arrow>();
+        arrow.speed = 15;
         arrow.redSprite = new Sprite("red arrow", new Vector2(0.25f, 2));
         arrow.greenOpenSprite = new Sprite("green open arrow", new Vector2(0.25f, 2));
         arrow.feedbackCircle = Make("FeedbackCircle", prefab: true);
