@@ -48,16 +48,17 @@ namespace UnityEngine
                 body.transform.position += (Vector3)(body.velocity * dt);
 
             Collider2D[] colliders = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToArray();
+            var shapes = colliders.Select(c => c.Shape()).ToArray();
+            bool[] moving = colliders.Select(c => c.GetComponent<Rigidbody2D>() != null).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Length; i++)
                 for (int j = i + 1; j < colliders.Length; j++)
                 {
-                    Collider2D a = colliders[i], b = colliders[j];
-                    if (a.GetComponent<Rigidbody2D>() == null && b.GetComponent<Rigidbody2D>() == null) continue;
-                    var (a0, a1, ar) = a.Shape();
-                    var (b0, b1, br) = b.Shape();
+                    if (!moving[i] && !moving[j]) continue;
+                    var (a0, a1, ar) = shapes[i];
+                    var (b0, b1, br) = shapes[j];
                     float gap = MathF.Min(MathF.Min(Distance(a0, b0, b1), Distance(a1, b0, b1)), MathF.Min(Distance(b0, a0, a1), Distance(b1, a0, a1)));
-                    if (gap < ar + br) now.Add((a, b));
+                    if (gap < ar + br) now.Add((colliders[i], colliders[j]));
                 }
             foreach (var (a, b) in now.Except(touching).ToArray())
             {
