@@ -37,10 +37,11 @@ public class MovementRotines : MonoBehaviour
 
         int idx = Random.Range(0, animations.Count);
         MovementRotine routine = rotines[idx];
-        if (totalLevel >= routine.minLevel || routine.minLevel == -1)
+        bool anyFits = System.Array.Exists(rotines, r => (totalLevel >= r.minLevel || r.minLevel == -1) && (totalLevel <= r.maxLevel || r.maxLevel == -1));
+        if (!anyFits || totalLevel >= routine.minLevel || routine.minLevel == -1)
         {
             
-            if(totalLevel <= routine.maxLevel || routine.maxLevel == -1)
+            if(!anyFits || totalLevel <= routine.maxLevel || routine.maxLevel == -1)
             {
                 if(testRoutine != -1)
                 {

@@ -26,12 +26,12 @@ public class SoundMananger : MonoBehaviour
         }
     }
 
-    public void Play(string name, float pitch = 1f, bool oneShot = false)
+    public void Play(string name, float? pitch = null, bool oneShot = false)
     {
         Sound s = Array.Find(sounds, sound => sound.name == name);
 
-        s.pitch = pitch;
-        s.source.pitch = pitch;
+        s.pitch = pitch ?? s.pitch;
+        s.source.pitch = s.pitch;
         if (oneShot)
         {
             s.source.PlayOneShot(s.clip);
@@ -41,12 +41,12 @@ public class SoundMananger : MonoBehaviour
             s.source.Play();
         }
     }
-    public Sound PlayLoop(string name, float pitch = 1f)
+    public Sound PlayLoop(string name, float? pitch = null)
     {
         Sound s = Array.Find(sounds, sound => sound.name == name);
 
-        s.pitch = pitch;
-        s.source.pitch = pitch;
+        s.pitch = pitch ?? s.pitch;
+        s.source.pitch = s.pitch;
         s.source.loop = true;
         s.source.Play();
 

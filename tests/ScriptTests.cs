@@ -83,6 +83,12 @@ public class ScriptTests
         }
         routines.testRoutine = 1;
         for (int i = 0; i < 20; i++) Assert.Same(routines.animations[1], routines.getAnimation(3));
+
+        // A level beyond every routine's range still gets a routine.
+        routines.testRoutine = -1;
+        routines.rotines = new[] { routines.rotines[0] };
+        routines.initAnimations(turner);
+        Assert.Same(routines.animations[0], routines.getAnimation(9));
     }
 
     [Fact]
