@@ -154,12 +154,12 @@ public class GameController : MonoBehaviour
             });
         });
 
-        FacebookSdkManager.LogEvent("Score", (float)currentScore);
+        FacebookSdkManager.LogEvent("Score", currentScore);
         if (!canPlayHighscoreSound)
         {
             endGameUI.transform.GetChild(3).gameObject.SetActive(true);
 
-            FacebookSdkManager.LogEvent("Highscore", (float)highscore);
+            FacebookSdkManager.LogEvent("Highscore", highscore);
         }
     }
 
@@ -286,12 +286,11 @@ public class GameController : MonoBehaviour
             Debug.Log("inicio");
             Explodable exp = currentWheel.GetComponentInChildren<Explodable>();
             exp.shatterType = Explodable.ShatterType.Voronoi;
-            int n = numArrow;
-            exp.extraPoints = 2 * n;
+            exp.extraPoints = 2 * numArrow;
             exp.explode();
 
             ExplosionForce exForce = FindObjectOfType<ExplosionForce>();
-            exForce.force = 30 * n + 1;
+            exForce.force = 30 * numArrow + 1;
             exForce.upliftModifer = -1;
             exForce.doExplosion(currentWheel.transform.position);
             Debug.Log("fim");
@@ -315,7 +314,7 @@ public class GameController : MonoBehaviour
                     }
                     PlayerPrefs.SetInt("BossIdx", currentBossIdx);
                     PlayerPrefs.Save();
-                    FacebookSdkManager.LogEvent("AchievedBoss", (float)currentBossIdx);
+                    FacebookSdkManager.LogEvent("AchievedBoss", currentBossIdx);
                 });
 
                 t = 3.7f;

@@ -18,7 +18,7 @@ public class MovementRotine
         {
             Movement step = movements[i];
 
-            Tweener tween = transform.DORotate(new Vector3(0, 0, (float)step.amount), step.duration, RotateMode.FastBeyond360)
+            Tweener tween = transform.DORotate(new Vector3(0, 0, step.amount), step.duration, RotateMode.FastBeyond360)
                 .SetDelay(step.delay)
                 .SetEase(ease);
             
