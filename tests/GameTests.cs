@@ -1,4 +1,4 @@
-// The game's jobs played on scene 0: a run, shots, the tutorial, precision shots, failing, clearing a
+// The game played on scene 0: a run, shots, the tutorial, precision shots, failing, clearing a
 // level, the boss, restarting and the Inspector switches.
 using System.IO;
 using System.Linq;

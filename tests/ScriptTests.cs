@@ -1,4 +1,4 @@
-// The scripts that the jobs call on their own: sounds, analytics, the Pay menu, the background,
+// The scripts that the game calls on their own: sounds, analytics, the Pay menu, the background,
 // movement routines, geometry and the singletons.
 using System;
 using System.Collections.Generic;
