@@ -213,8 +213,6 @@ namespace UnityEngine
 
         internal static void Run(float deltaTime)
         {
-            Time.deltaTime = deltaTime;
-            Time.time += deltaTime;
             Flush();
             // Start for every behaviour before physics, also for those created by another's Start.
             for (int count = -1; count != objects.Count;)

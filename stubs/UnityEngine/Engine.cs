@@ -69,7 +69,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime, time, fixedDeltaTime = 0.02f;
+        public static float fixedDeltaTime = 0.02f;
     }
 
     public class AudioClip : Object { }
